@@ -1632,6 +1632,13 @@ public sealed partial class DateParser
 		}
 
 
+		//Add a piece
+		public void mw(string Text, int Kind)
+		{
+			Add(new Segment(Text, Kind));
+		}
+
+
 
 		public override string ToString()
 		{
@@ -1667,6 +1674,75 @@ public sealed partial class DateParser
 		public Candidate(Candidate One)
 		{
 			AddRange(One);
+		}
+
+
+		//Copy with copied elements
+		public Candidate mx()
+		{
+			Candidate ret = new Candidate();
+			foreach (FormatElement x in this)
+				ret.Add(new FormatElement(x));
+			return ret;
+		}
+
+
+		//Append another reading, unless one of its fields is already here
+		public bool xw(Candidate Other)
+		{
+			foreach (FormatElement x in Other)
+				if (x.Field != DateField.Unknown && x.Field != DateField.Splitter)
+					foreach (FormatElement y in this)
+						if (y.Field == x.Field)
+							return false;
+
+			AddRange(Other);
+			return true;
+		}
+
+
+		//DateTime format string, splitters as escaped literals
+		public string xx()
+		{
+			string ret = string.Empty;
+			foreach (FormatElement x in this)
+			{
+				if (x.Field != DateField.Splitter)
+					ret += x.Format;
+				else
+					foreach (char c in x.Text)
+						ret += "\\" + c;
+			}
+			return ret;
+		}
+
+
+		//Fill from a DateTime custom format, false when it has no field
+		public bool mx(string DateFormat)
+		{
+			string sLetters = "yMdHhmsftz";
+			DateField[] aFields = new DateField[] { DateField.Year, DateField.Month, DateField.Day, DateField.Hour, DateField.Hour, DateField.Minute, DateField.Second, DateField.Milliseconds, DateField.AMPM, DateField.Zone };
+			bool bFound = false;
+
+			//Runs of the same character
+			for (int i = 0, j = 0; i < DateFormat.Length; i = j)
+			{
+				while (j < DateFormat.Length && DateFormat[j] == DateFormat[i])
+					j++;
+
+				string sRun = DateFormat.Substring(i, j - i);
+				int k = sLetters.IndexOf(DateFormat[i]);
+				if (k >= 0)
+				{
+					Add(new FormatElement(sRun, sRun, aFields[k]));
+					bFound = true;
+				}
+				else
+					Add(new FormatElement(sRun, DateField.Splitter));
+			}
+
+			//End
+			return bFound;
 		}
 	}
 
@@ -1709,6 +1785,15 @@ public sealed partial class DateParser
 		}
 
 
+		//Copy into another element
+		public void nc(FormatElement Target)
+		{
+			Target.Field = Field;
+			Target.Text = Text;
+			Target.Format = Format;
+		}
+
+
 		public override string ToString()
 		{
 			// Elements without a format print only their text, so splitters show up literally.
@@ -1726,6 +1811,16 @@ public sealed partial class DateParser
 	{
 		public CandidateList()
 		{
+		}
+
+
+		//Copies of all readings
+		public CandidateList nd()
+		{
+			CandidateList ret = new CandidateList();
+			foreach (Candidate x in this)
+				ret.Add(x.mx());
+			return ret;
 		}
 	}
 

@@ -84,4 +84,10 @@ public sealed partial class HighlightedToolStripTextBox : ToolStripTextBox
         base.OnLostFocus(e);
         SetStatus(0);
     }
+
+    private void SetStatus(int status)
+    {
+        _status = status;
+        Invalidate();
+    }
 }

@@ -1,0 +1,4 @@
+// Marks the entry and settings dialogs.
+public interface IEntryDialog
+{
+}
