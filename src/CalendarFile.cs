@@ -121,7 +121,7 @@ public sealed class CalendarFile
 				ceEvent.Lines.Add(plKeyValue);
 
 				// Finished an event - end.
-				if (sKey == EndTag)
+				if (sKey == EndTag && plKeyValue.Value.Trim().ToUpper() == EventComponent)
 				{
 					// Finish it.
 					lReturn.Add(ceEvent);
@@ -277,8 +277,8 @@ public sealed class CalendarFile
 			if (!Int32.TryParse(year, System.Globalization.NumberStyles.Number, System.Globalization.NumberFormatInfo.InvariantInfo, out iYear))
 				// Failed.
 				iYear = 0;
-			// Y2K code.
-			else if (iYear < DateTime.Now.Year)
+			// Below the current two-digit year.
+			else if (iYear < DateTime.Now.Year % 100)
 				// 21st century.
 				iYear = iYear + 2000;
 			// Y2K code.

@@ -87,9 +87,8 @@ public class TypedComboBox<T> : ComboBox
     {
         for (int i = 0; i < this.Items.Count; i++)
         {
-            // The third argument of string.Compare is ignoreCase, so passing caseSensitive true
-            // actually ignores case.
-            if (string.Compare(this.GetItemText(i), str, caseSensitive) == 0)
+            // The third argument of string.Compare is ignoreCase.
+            if (string.Compare(this.GetItemText(i), str, !caseSensitive) == 0)
                 return i;
         }
         return -1;
@@ -116,7 +115,7 @@ public class TypedComboBox<T> : ComboBox
     {
         for (int i = 0; i < this.Items.Count; i++)
         {
-            if (string.Compare(this.Items[i].ToString(), str, caseSensitive) == 0)
+            if (string.Compare(this.Items[i].ToString(), str, !caseSensitive) == 0)
                 return i;
         }
         return -1;
