@@ -1,0 +1,75 @@
+using System;
+using Xunit;
+
+public class ReminderRuleTests
+{
+    static TimestampedRecord Record(DateTime time)
+    {
+        TimestampedRecord record = new TimestampedRecord();
+        record.Time = time;
+        return record;
+    }
+
+    [Fact]
+    public void TheWindowIsTheRecordsDayInTheCurrentYear()
+    {
+        int year = DateTime.Now.Year;
+        TimestampedRecord record = Record(new DateTime(1990, 7, 4, 15, 30, 0));
+        Assert.Equal(new DateTime(year, 7, 4), record.wx());
+        Assert.Equal(new DateTime(year, 7, 5).AddTicks(-1), record.wy());
+
+        TimestampedRecord leap = Record(new DateTime(2000, 2, 29));
+        Assert.Equal(new DateTime(year, 2, DateTime.IsLeapYear(year) ? 29 : 28), leap.wx());
+    }
+
+    [Fact]
+    public void DailyIsDueOncePerDayUntilTheDayHasPassed()
+    {
+        TimestampedRecord record = Record(new DateTime(1990, 7, 4));
+        ReminderRule rule = new ReminderRule(record);
+        DateTime day = record.wx();
+
+        Assert.True(rule.IsDue(day.AddDays(-3)));
+        rule.SetLastRun(day.AddDays(-3));
+        Assert.False(rule.IsDue(day.AddDays(-3).AddHours(23)));
+        Assert.True(rule.IsDue(day.AddDays(-2)));
+        Assert.True(rule.IsDue(day.AddHours(12)));
+        Assert.False(rule.IsDue(day.AddDays(1)));
+        Assert.False(rule.IsDue(day.AddDays(-4)));
+    }
+
+    [Fact]
+    public void HourlyIsDueAfterAnHour()
+    {
+        TimestampedRecord record = Record(new DateTime(1990, 7, 4));
+        ReminderRule rule = new ReminderRule(record);
+        rule.SetInterval(1);
+        rule.SetLastRun(record.wx().AddHours(1));
+
+        Assert.False(rule.IsDue(record.wx().AddHours(1.5)));
+        Assert.True(rule.IsDue(record.wx().AddHours(2)));
+    }
+
+    [Fact]
+    public void OnceIsDueOnlyInsideTheWindowAndOnlyOnce()
+    {
+        TimestampedRecord record = Record(new DateTime(1990, 7, 4));
+        ReminderRule rule = new ReminderRule(record);
+        rule.SetInterval(3);
+
+        Assert.False(rule.IsDue(record.wx().AddMinutes(-1)));
+        Assert.True(rule.IsDue(record.wx().AddHours(9)));
+        rule.SetLastRun(record.wx().AddHours(9));
+        Assert.False(rule.IsDue(record.wx().AddHours(10)));
+    }
+
+    [Fact]
+    public void NeverIsNeverDue()
+    {
+        TimestampedRecord record = Record(new DateTime(1990, 7, 4));
+        ReminderRule rule = new ReminderRule(record);
+        rule.SetInterval(0);
+
+        Assert.False(rule.IsDue(record.wx().AddHours(9)));
+    }
+}
