@@ -1,15 +1,7 @@
-using System.Xml;
 using Xunit;
 
 public class AppSettingsTests
 {
-    static XmlNode Parse(string xml)
-    {
-        XmlDocument document = new XmlDocument();
-        document.LoadXml(xml);
-        return document.DocumentElement;
-    }
-
     [Fact]
     public void LoadReadsWhatToConfigStringWrote()
     {
@@ -19,7 +11,7 @@ public class AppSettingsTests
         written.SetTitle("C:\\a&b\\records.xml");
 
         AppSettings read = new AppSettings();
-        Assert.True(read.Load(Parse("<settings>" + written.ToConfigString() + "</settings>")));
+        Assert.True(read.Load(Xml.Parse("<settings>" + written.ToConfigString() + "</settings>")));
 
         Assert.Equal(0, read.GetDepth());
         Assert.Equal(2, read.GetLevel());
@@ -33,7 +25,7 @@ public class AppSettingsTests
         settings.SetDepth(5);
         settings.SetTitle("x");
 
-        settings.Load(Parse("<settings><" + StringTable.vr(565129009) + ">many</" + StringTable.vr(565129009) + "></settings>"));
+        settings.Load(Xml.Parse("<settings><" + StringTable.vr(565129009) + ">many</" + StringTable.vr(565129009) + "></settings>"));
 
         Assert.Equal(3, settings.GetDepth());
         Assert.Equal(1, settings.GetLevel());

@@ -1,16 +1,8 @@
 using System;
-using System.Xml;
 using Xunit;
 
 public class RecordTests
 {
-    static XmlNode Parse(string xml)
-    {
-        XmlDocument document = new XmlDocument();
-        document.LoadXml(xml);
-        return document.DocumentElement;
-    }
-
     static TimestampedRecord Record(string name, DateTime time, string group, string memo)
     {
         TimestampedRecord record = new TimestampedRecord();
@@ -27,7 +19,7 @@ public class RecordTests
         TimestampedRecord written = Record("Ann & Bob", new DateTime(1990, 2, 15, 8, 30, 0), "<Family>", "Cake");
 
         TimestampedRecord read = new TimestampedRecord();
-        Assert.True(read.id(Parse("<r>" + written.ih() + "</r>")));
+        Assert.True(read.id(Xml.Parse("<r>" + written.ih() + "</r>")));
 
         Assert.Equal("Ann & Bob", read.FirstName);
         Assert.Equal(new DateTime(1990, 2, 15, 8, 30, 0), read.Time);
@@ -41,7 +33,7 @@ public class RecordTests
         TimestampedRecord record = Record("Ann", new DateTime(1990, 2, 15), "Family", "Cake");
         string nameless = Record("", new DateTime(2000, 1, 1), "Work", "x").ih();
 
-        Assert.False(record.id(Parse("<r>" + nameless + "</r>")));
+        Assert.False(record.id(Xml.Parse("<r>" + nameless + "</r>")));
 
         Assert.Equal("Ann", record.FirstName);
         Assert.Equal(new DateTime(1990, 2, 15), record.Time);
@@ -61,7 +53,7 @@ public class RecordTests
             + "</records>";
 
         RecordList records = new RecordList();
-        Assert.True(records.LoadRecords(Parse(xml)));
+        Assert.True(records.LoadRecords(Xml.Parse(xml)));
 
         Assert.Equal(2, records.Count);
         Assert.Equal("Ann", records[0].FirstName);

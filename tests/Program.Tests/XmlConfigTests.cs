@@ -5,13 +5,6 @@ using Xunit;
 
 public class XmlConfigTests
 {
-    static XmlNode Parse(string xml)
-    {
-        XmlDocument document = new XmlDocument();
-        document.LoadXml(xml);
-        return document.DocumentElement;
-    }
-
     [Fact]
     public void BuiltElementsAreReadBack()
     {
@@ -26,7 +19,7 @@ public class XmlConfigTests
             + XmlConfig.BuildElement("size", new Size(800, 600))
             + XmlConfig.BuildElementLines("lines", new List<string> { "x&y", "", "z" }, true)
             + "</root>";
-        XmlNode node = Parse(xml);
+        XmlNode node = Xml.Parse(xml);
 
         Assert.Equal("a < b & c", XmlConfig.GetXmlValue(node, "text", null));
         Assert.Equal(1234567, XmlConfig.GetAttributeValue(node, "number", 0));
@@ -43,7 +36,7 @@ public class XmlConfigTests
     [Fact]
     public void MissingOrUnreadableValuesGiveTheAlternative()
     {
-        XmlNode node = Parse("<root a=\"attr\"><n>1,000</n><bad>x</bad><pair>1|2|3</pair><color>Red</color></root>");
+        XmlNode node = Xml.Parse("<root a=\"attr\"><n>1,000</n><bad>x</bad><pair>1|2|3</pair><color>Red</color></root>");
 
         Assert.Equal("attr", XmlConfig.GetXmlValue(node, "a", null));
         Assert.Equal("none", XmlConfig.GetXmlValue(node, "missing", "none"));
@@ -59,7 +52,7 @@ public class XmlConfigTests
     [Fact]
     public void PathsSkipMissingPartsAndSelectCollectsSiblings()
     {
-        XmlNode node = Parse("<root><a><b>one</b><b>two</b></a></root>");
+        XmlNode node = Xml.Parse("<root><a><b>one</b><b>two</b></a></root>");
 
         Assert.Equal("b", XmlConfig.FindNode(node, "a/b").Name);
         Assert.Equal("b", XmlConfig.FindNode(node, "a\\x\\b").Name);
