@@ -20,13 +20,9 @@ public sealed class ProfileSettings
 	// File text in the codepage.
 	public string GetText()
 	{
-		// No file.
-		if (String.IsNullOrEmpty(FileName))
-			return String.Empty;
-
 		try
 		{
-			// Read it.
+			// Read it; no file or an unreadable one gives an empty text.
 			Encoding eEncoding = CodePage == -1 ? Encoding.Default : Encoding.GetEncoding(CodePage);
 			return File.ReadAllText(FileName, eEncoding);
 		}
