@@ -123,8 +123,9 @@ public sealed class CalendarFile
 				// Finished an event - end.
 				if (sKey == EndTag && plKeyValue.Value.Trim().ToUpper() == EventComponent)
 				{
-					// Finish it.
+					// Finish it; lines up to the next BEGIN, such as the calendar's END, go to no event.
 					lReturn.Add(ceEvent);
+					ceEvent = new CalendarEvent();
 				}
 				// Save summary.
 				else if (sKey == SummaryTag)
@@ -212,12 +213,13 @@ public sealed class CalendarFile
 		string sDay = String.Empty;
 
 		// u-M-d 
-		if (date.Length == 8)
+		if (date.Length == 8 && date.IndexOfAny(new char[] { '-', '/', ':' }) < 0)
 		{
 			// Split.
 			sDate = date.Substring(0, 4);
 			sMonth = date.Substring(4, 2);
-			// An 8-character date is split as yyyyMMdd: "19900215" becomes 1990, 02 and 15.
+			// An 8-character date without separators is split as yyyyMMdd: "19900215" becomes
+			// 1990, 02 and 15.
 			sDay = date.Substring(6, 2);
 		}
 		// Without year.
@@ -316,7 +318,7 @@ public sealed class CalendarFile
 			iDay = 0;
 
 		// Good date.
-		if (iYear > 0 && iYear < 3000 && iMonth > 0 && iMonth < 13 && iDay > 0 && iDay < 32)
+		if (iYear > 0 && iYear < 3000 && iMonth > 0 && iMonth < 13 && iDay > 0 && iDay <= DateTime.DaysInMonth(iYear, iMonth))
 			// Good date.
 			return new DateTime(iYear, iMonth, iDay).Ticks;
 

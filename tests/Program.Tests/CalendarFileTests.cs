@@ -66,6 +66,7 @@ public class CalendarFileTests
         Assert.Equal(2, read.Count);
         Assert.Equal("Ann", read[0].Summary);
         Assert.Equal("Bob", read[1].Summary);
+        Assert.Equal("END:VEVENT", read[1].Lines[read[1].Lines.Count - 1].ToString());
     }
 
     static DateTime Start(string value)
@@ -79,8 +80,10 @@ public class CalendarFileTests
         Assert.Equal(new DateTime(1990, 2, 15), Start("19900215"));
         Assert.Equal(new DateTime(1990, 2, 15), Start("19900215T120000Z"));
         Assert.Equal(new DateTime(1990, 2, 15), Start("1990/2/15"));
+        Assert.Equal(new DateTime(1990, 2, 1), Start("1990-2-1"));
         Assert.Equal(new DateTime(DateTime.Now.Year, 3, 15), Start("--0315"));
         Assert.Equal(DateTime.MinValue, Start("1990-13-15"));
+        Assert.Equal(DateTime.MinValue, Start("19901131"));
         Assert.Equal(DateTime.MinValue, Start(""));
     }
 
