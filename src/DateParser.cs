@@ -359,7 +359,7 @@ public sealed partial class DateParser
 				foreach (Candidate c in lstCompact)
 				{
 					if (ValidSetting(c))
-						ret.AddRange(lstCompact);
+						ret.Add(c);
 				}
 			}
 		}
@@ -1337,6 +1337,10 @@ public sealed partial class DateParser
 		if (Value.EndsWith(StringTable.vr(565124334), StringComparison.OrdinalIgnoreCase))
 			return Value.Substring(0, iLength - 1) + StringTable.vr(565124118);
 
+
+		//A zone follows a time: without one, a sign is a date separator, as in "2013-12-06"
+		if (Value.IndexOf(':') < 0 && Value.IndexOfAny(TimeMarkers) < 0)
+			return Value;
 
 		//Zone with four digits
 		if (iLength >= 5)

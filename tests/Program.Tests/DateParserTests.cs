@@ -56,5 +56,8 @@ public class DateParserTests
 
         Assert.Equal(2, formats.Count);
         Assert.All(formats, f => Assert.EndsWith(Minute + "+01:00", f));
+
+        Assert.Equal(new string[] { Year4 + "\\-" + Month + "\\-" + Day, Year4 + "\\-" + Day + "\\-" + Month },
+            DateParser.GetFormatCandidates("2013-12-06").ToArray());
     }
 }
