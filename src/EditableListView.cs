@@ -234,7 +234,7 @@ public class EditableListView : ListView
                     this.Items[selectedIndex].SubItems[data.ColumnIndex].Text = data.Combo.Text;
                     if (ItemModified != null)
                     {
-                        ItemModified(selectedIndex, data.ColumnIndex, selectedIndex, data.Combo.Text);
+                        ItemModified(selectedIndex, data.ColumnIndex, data.Combo.SelectedIndex, data.Combo.Text);
                     }
                     break;
                 }
@@ -377,7 +377,9 @@ public class EditableListView : ListView
         if (string.IsNullOrEmpty(maxStr))
             return original;
 
-        int tmpSize = (int)(CreateGraphics().MeasureString(maxStr, this.Font).Width + 16);
+        int tmpSize;
+        using (Graphics graphics = CreateGraphics())
+            tmpSize = (int)(graphics.MeasureString(maxStr, this.Font).Width + 16);
         return tmpSize;
     }
 

@@ -89,6 +89,11 @@ public class MainFormTests : IDisposable
             Assert.Equal("Work", form.GetRecords()[2].Group);
             Assert.Equal("Work", list.Items[1].SubItems[2].Text);
             Assert.Equal("Family", form.GetRecords()[0].Group);
+
+            int chosen = -1;
+            ((EditableListView)list).AddCellEdited((row, column, selectedIndex, value) => chosen = selectedIndex);
+            editor.SelectedIndex = editor.Items.IndexOf("Family");
+            Assert.Equal(0, chosen);
         }
     }
 
