@@ -114,8 +114,9 @@ public sealed class FieldListPanel : PanelBase
 			FieldListPanel_UpdateItem(ListFields.Items[ff]);
 		}
 		// Selecting index 0 raises the selection handler, which fills the name and type editors;
-		// with an empty grid there is no item 0 to select.
-		ListFields.SelectedIndices.Add(0);
+		// with an empty grid there is no item 0 to select, and the editors stay empty.
+		if (ListFields.Items.Count > 0)
+			ListFields.SelectedIndices.Add(0);
 		ListFields.EndUpdate();
 	}
 	// Validate control data.

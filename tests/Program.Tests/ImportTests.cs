@@ -72,6 +72,10 @@ public class ImportTests
         Assert.Equal(string.Empty, missing.GetText());
         Assert.Equal(0, missing.LoadGrid());
         Assert.Equal(string.Empty, new ProfileSettings().GetText());
+
+        FieldListPanel panel = new FieldListPanel(new ProfileSettings());
+        panel.LoadContent();
+        Assert.Empty(panel.Fields);
     }
 
     [Fact]
