@@ -227,6 +227,6 @@ public sealed class GridModel
 			return 0;
 
 		// Good try.
-		return Math.Max(1, mCells.Count / mHeaders.Count);
+		return mCells.Count / mHeaders.Count;
 	}
 }

@@ -62,5 +62,11 @@ public class GridModelTests
 
         grid.RemoveRows(2, 1);
         Assert.Equal(2, grid.GetRowCount());
+
+        grid.GetCells().Clear();
+        Assert.Equal(0, grid.GetRowCount());
+        grid.InsertRows(0, 1);
+        grid.RemoveRows(0, 1);
+        Assert.Empty(grid.GetCells());
     }
 }
