@@ -98,9 +98,8 @@ public class TypedComboBox<T> : ComboBox
     {
         for (int i = 0; i < this.Items.Count; i++)
         {
-            // Calls Equals on the stored value, so a null value stored for a reference type throws
-            // here.
-            if (this.GetItemValue(i).Equals(value))
+            // A null value stored for a reference type matches only null.
+            if (EqualityComparer<T>.Default.Equals(this.GetItemValue(i), value))
                 return i;
         }
         return -1;

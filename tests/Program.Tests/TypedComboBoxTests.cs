@@ -50,5 +50,12 @@ public class TypedComboBoxTests
         Assert.Equal(2, box.SelectedIndex);
         box.SelectByText("BETA", true);
         Assert.Equal(2, box.SelectedIndex);
+
+        StringComboBox names = new StringComboBox();
+        names.AddItem("none", null);
+        names.AddItem("one", "1");
+        names.SelectByValue("1");
+        Assert.Equal(1, names.SelectedIndex);
+        Assert.Equal(0, names.FindIndexByValue(null));
     }
 }
