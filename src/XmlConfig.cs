@@ -76,24 +76,24 @@ public sealed class XmlConfig
             //Split up the path and find the final node
             string[] parts = path.Split(separator);
             XmlNode nsub = parent;
-            // A path part with no matching child is skipped silently and the search goes on from
-            // the current node, so a partial path can return a parent or parent itself instead of
-            // null.
-            for (int i = 0; i < parts.Length; i++)
+            // A path part with no matching child ends the search with null.
+            for (int i = 0; i < parts.Length && nsub != null; i++)
             {
+                XmlNode nfound = null;
                 for (int ni = 0; ni < nsub.ChildNodes.Count; ni++)
                 {
                     if (string.Compare(nsub.ChildNodes[ni].Name, parts[i], true) == 0)
                     {
-                        nsub = nsub.ChildNodes[ni];
+                        nfound = nsub.ChildNodes[ni];
                         break;
                     }
                 }
+                nsub = nfound;
             }
             return nsub; //Return the last found node in the path
         }
         catch { }
-        // Null is returned only when an exception occurs, such as a null path.
+        // Null is also returned when an exception occurs, such as a null path.
         return null;
     }
 
@@ -112,9 +112,10 @@ public sealed class XmlConfig
             string[] parts = path.Split(separator);
             XmlNode nsub = parent;
             // Unlike FindNode, the last part collects every matching sibling; an unmatched middle
-            // part is skipped the same way.
-            for (int i = 0; i < parts.Length; i++)
+            // part ends the search the same way, with an empty list.
+            for (int i = 0; i < parts.Length && nsub != null; i++)
             {
+                XmlNode nfound = null;
                 for (int ni = 0; ni < nsub.ChildNodes.Count; ni++)
                 {
                     if (string.Compare(nsub.ChildNodes[ni].Name, parts[i], true) == 0)
@@ -122,7 +123,7 @@ public sealed class XmlConfig
                         //The last part is the actual value we look for
                         if (i != parts.Length - 1)
                         {
-                            nsub = nsub.ChildNodes[ni];
+                            nfound = nsub.ChildNodes[ni];
                             break;
                         }
                         else
@@ -132,6 +133,7 @@ public sealed class XmlConfig
                         }
                     }
                 }
+                nsub = nfound;
             }
         }
         catch { }
@@ -166,11 +168,10 @@ public sealed class XmlConfig
             return s;
 
         string safe = s;
-        // Replacing &amp; first means "&amp;lt;" becomes "<" rather than "&lt;", so unescape does
-        // not fully undo escape for such text.
-        safe = safe.Replace("&amp;", "&");
+        // The ampersand must be replaced last, or "&amp;lt;" would become "<" rather than "&lt;".
         safe = safe.Replace("&lt;", "<");
         safe = safe.Replace("&gt;", ">");
+        safe = safe.Replace("&amp;", "&");
         return safe;
     }
 
@@ -240,7 +241,7 @@ public sealed class XmlConfig
             return alternative;
 
         double value = alternative;
-        if (!double.TryParse(valueStr, NumberStyles.Number, NumberFormatInfo.InvariantInfo, out value))
+        if (!double.TryParse(valueStr, NumberStyles.Number | NumberStyles.AllowExponent, NumberFormatInfo.InvariantInfo, out value))
             return alternative;
         return value;
     }
@@ -388,9 +389,9 @@ public sealed class XmlConfig
             {
                 try
                 {
-                    // Each child's InnerText is unescaped whatever its element name, so non-cdata
+                    // Each child's InnerXml is unescaped whatever its element name, so non-cdata
                     // children are read too.
-                    string value = UnescapeText(node.ChildNodes[i].InnerText);
+                    string value = UnescapeText(node.ChildNodes[i].InnerXml);
                             
                     if (!string.IsNullOrEmpty(value))
                     {
@@ -456,9 +457,8 @@ public sealed class XmlConfig
     {
         string outstr = string.Empty;
         outstr += "<" + path;
-        // Name is written without escaping, so a font name containing a quote or & produces bad
-        // XML.
-        outstr += " Name=\"" + value.Name + "\"";
+        // Name is escaped for a quoted attribute.
+        outstr += " Name=\"" + EscapeText(value.Name).Replace("\"", "&quot;") + "\"";
         outstr += " Size=\"" + value.Size.ToString(NumberFormatInfo.InvariantInfo) + "\"";
         outstr += " Style=\"" + ((int)value.Style).ToString(NumberFormatInfo.InvariantInfo) + "\"";
         outstr += " Unit=\"" + ((int)value.Unit).ToString(NumberFormatInfo.InvariantInfo) + "\"";

@@ -50,15 +50,19 @@ public class XmlConfigTests
     }
 
     [Fact]
-    public void PathsSkipMissingPartsAndSelectCollectsSiblings()
+    public void PathsWithAMissingPartFindNothingAndSelectCollectsSiblings()
     {
         XmlNode node = Xml.Parse("<root><a><b>one</b><b>two</b></a></root>");
 
         Assert.Equal("b", XmlConfig.FindNode(node, "a/b").Name);
-        Assert.Equal("b", XmlConfig.FindNode(node, "a\\x\\b").Name);
-        Assert.Equal("a", XmlConfig.FindNode(node, "a/missing").Name);
+        Assert.Equal("b", XmlConfig.FindNode(node, "a\\b").Name);
+        Assert.Null(XmlConfig.FindNode(node, "a\\x\\b"));
+        Assert.Null(XmlConfig.FindNode(node, "a/missing"));
+        Assert.Equal("alt", XmlConfig.GetNodeText(node, "a/missing", "alt"));
+        Assert.Empty(XmlConfig.GetNodeTexts(node, "a/missing", true));
         Assert.Equal("two", XmlConfig.SelectNodes(node, "a/b")[1].InnerText);
         Assert.Equal(2, XmlConfig.SelectNodes(node, "a/b").Count);
+        Assert.Empty(XmlConfig.SelectNodes(node, "x/a"));
         Assert.Equal("one", XmlConfig.GetNodeText(node, "a/b", null));
     }
 }
