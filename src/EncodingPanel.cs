@@ -323,7 +323,7 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 			TextPreview.SelectionStart = iStart;
 
 		// Ensure.
-		if ((iStart + iLength) < sText.Length)
+		if ((iStart + iLength) <= sText.Length)
 			TextPreview.SelectionLength = iLength;
 
 		// Label and preview.
