@@ -211,9 +211,10 @@ public sealed class CalendarFile
 		string sDate = String.Empty;
 		string sMonth = String.Empty;
 		string sDay = String.Empty;
+		char[] acSplit = new char[] { '-', '/', ':' };
 
 		// u-M-d 
-		if (date.Length == 8 && date.IndexOfAny(new char[] { '-', '/', ':' }) < 0)
+		if (date.Length == 8 && date.IndexOfAny(acSplit) < 0)
 		{
 			// Split.
 			sDate = date.Substring(0, 4);
@@ -235,7 +236,6 @@ public sealed class CalendarFile
 		else
 		{
 			// Split.
-			char[] acSplit = new char[] { '-', '/', ':' };
 			string[] asDate = date.Split(acSplit);
 			if (asDate != null && asDate.Length >= 3)
 			{
