@@ -15,36 +15,32 @@ public sealed class AppSettings
     {
     }
 
-    /// <summary>
-    /// Get/SetDepth read and write firstDayOfWeek, Get/SetLevel monthsToShow, and Get/SetTitle
-    /// lastFile.
-    /// </summary>
-    public int GetDepth()
+    public int GetFirstDayOfWeek()
     {
         return firstDayOfWeek;
     }
 
-    public void SetDepth(int value)
+    public void SetFirstDayOfWeek(int value)
     {
         firstDayOfWeek = value;
     }
 
-    public int GetLevel()
+    public int GetMonthsToShow()
     {
         return monthsToShow;
     }
 
-    public void SetLevel(int value)
+    public void SetMonthsToShow(int value)
     {
         monthsToShow = value;
     }
 
-    public string GetTitle()
+    public string GetLastFile()
     {
         return lastFile;
     }
 
-    public void SetTitle(string value)
+    public void SetLastFile(string value)
     {
         lastFile = value;
     }

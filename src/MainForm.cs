@@ -45,18 +45,18 @@ public sealed class MainForm : Form
 		if (document != null)
 			settings.Load(document.DocumentElement);
 
-		recordsFile = args.Length > 0 ? Path.GetFullPath(args[0]) : settings.GetTitle();
+		recordsFile = args.Length > 0 ? Path.GetFullPath(args[0]) : settings.GetLastFile();
 		if (string.IsNullOrEmpty(recordsFile))
 			recordsFile = Path.Combine(Path.GetDirectoryName(settingsFile), "records.xml");
-		settings.SetTitle(recordsFile);
+		settings.SetLastFile(recordsFile);
 		document = LoadDocument(recordsFile);
 		if (document != null)
 			records.LoadRecords(document.DocumentElement);
 		foreach (TimestampedRecord record in records)
 			rules.Add(new ReminderRule(record));
 
-		monthCalendar.FirstDayOfWeek = (Day)settings.GetDepth();
-		monthCalendar.CalendarDimensions = new System.Drawing.Size(settings.GetLevel(), 1);
+		monthCalendar.FirstDayOfWeek = (Day)settings.GetFirstDayOfWeek();
+		monthCalendar.CalendarDimensions = new System.Drawing.Size(settings.GetMonthsToShow(), 1);
 		buttonStartup.Checked = RegistryHelper.GetRegistryStatus(Application.ProductName) == 1;
 
 		buttonNew.Click += buttonNew_Click;
