@@ -8,7 +8,7 @@ public sealed class RecordList : List<TimestampedRecord>
     public RecordList() : base() { }
 
     /// <summary>
-    /// Adds one record for each child node with the matching name that id accepts. A rejected node
+    /// Adds one record for each child node with the matching name that Load accepts. A rejected node
     /// leaves the same instance to be reused for the next match. Always returns true, even when
     /// there are no children.
     /// </summary>
@@ -17,7 +17,7 @@ public sealed class RecordList : List<TimestampedRecord>
         TimestampedRecord record = new TimestampedRecord();
         foreach (XmlNode child in node)
         {
-            if (string.Compare(child.Name, StringTable.vr(565129164), true) == 0 && record.id(child))
+            if (string.Compare(child.Name, StringTable.vr(565129164), true) == 0 && record.Load(child))
             {
                 Add(record);
                 record = new TimestampedRecord();
@@ -36,7 +36,7 @@ public sealed class RecordList : List<TimestampedRecord>
         foreach (TimestampedRecord record in this)
         {
             result += StringTable.vr(565129210);
-            result += record.ih();
+            result += record.ToConfigString();
             result += StringTable.vr(565129194);
         }
         return result;

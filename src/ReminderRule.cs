@@ -3,30 +3,31 @@ using System.Windows.Forms;
 
 public sealed class ReminderRule
 {
-    private TimestampedRecord obirthday;
+    private TimestampedRecord record;
     private object tag;
     /// <summary>
     /// MinValue makes the first check due for interval 1 or 2.
     /// </summary>
     private DateTime lastRun = DateTime.MinValue;
     /// <summary>
-    /// Interval codes: 0 never, 1 hourly, 2 daily, 3 once when the window starting at wx opens.
+    /// Interval codes: 0 never, 1 hourly, 2 daily, 3 once when the window starting at GetDayStart
+    /// opens.
     /// </summary>
     private int interval = 2;
 
-    public ReminderRule(TimestampedRecord bde)
+    public ReminderRule(TimestampedRecord record)
     {
-        obirthday = bde;
+        this.record = record;
     }
 
     public TimestampedRecord GetRecord()
     {
-        return obirthday;
+        return record;
     }
 
     public void SetRecord(TimestampedRecord record)
     {
-        obirthday = record;
+        this.record = record;
     }
 
     public DateTime GetLastRun()
@@ -61,8 +62,8 @@ public sealed class ReminderRule
 
     public bool IsDue(DateTime now)
     {
-        // Not due if the clock is earlier than the last run or the time is past wy.
-        if (interval == 0 || now.Ticks < lastRun.Ticks || now > obirthday.wy())
+        // Not due if the clock is earlier than the last run or the time is past GetDayEnd.
+        if (interval == 0 || now.Ticks < lastRun.Ticks || now > record.GetDayEnd())
             return false;
 
         TimeSpan elapsed = new TimeSpan(now.Ticks - lastRun.Ticks);
@@ -76,7 +77,7 @@ public sealed class ReminderRule
             if (elapsed.TotalDays >= 1d)
                 return true;
         }
-        else if (interval == 3 && lastRun < obirthday.wx() && now >= obirthday.wx() && now < obirthday.wy())
+        else if (interval == 3 && lastRun < record.GetDayStart() && now >= record.GetDayStart() && now < record.GetDayEnd())
         {
             return true;
         }

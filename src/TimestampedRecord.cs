@@ -5,7 +5,7 @@ public sealed class TimestampedRecord
 {
     public string FirstName = String.Empty;
     /// <summary>
-    /// This default is what gets written when no version was set. Ticks use invariant formatting,
+    /// This default is what gets written when no date was set. Ticks use invariant formatting,
     /// so the text does not depend on the culture.
     /// </summary>
     public DateTime Time = new DateTime(1900, 1, 1);
@@ -22,10 +22,10 @@ public sealed class TimestampedRecord
     }
 
     /// <summary>
-    /// Reads the values that ih wrote. A node without a name is rejected and the record stays as
-    /// it was.
+    /// Reads the values that ToConfigString wrote. A node without a name is rejected and the record
+    /// stays as it was.
     /// </summary>
-    public bool id(XmlNode node)
+    public bool Load(XmlNode node)
     {
         string name = XmlConfig.GetXmlValue(node, "FirstName", string.Empty);
         if (name.Length < 1)
@@ -37,7 +37,7 @@ public sealed class TimestampedRecord
         return true;
     }
 
-    public string ih()
+    public string ToConfigString()
     {
         string result = XmlConfig.BuildElement("FirstName", FirstName);
         result += XmlConfig.BuildElement("Time", Time.Ticks);
@@ -50,16 +50,16 @@ public sealed class TimestampedRecord
     /// The start of the record's day in the current year; 29 February falls on the 28th in other
     /// years.
     /// </summary>
-    public DateTime wx()
+    public DateTime GetDayStart()
     {
         return Time.Date.AddYears(DateTime.Now.Year - Time.Year);
     }
 
     /// <summary>
-    /// The end of the day that wx starts.
+    /// The end of the day that GetDayStart starts.
     /// </summary>
-    public DateTime wy()
+    public DateTime GetDayEnd()
     {
-        return wx().AddDays(1).AddTicks(-1);
+        return GetDayStart().AddDays(1).AddTicks(-1);
     }
 }

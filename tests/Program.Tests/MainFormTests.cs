@@ -38,7 +38,7 @@ public class MainFormTests : IDisposable
         string element = StringTable.vr(565129164);
         string xml = "<records>";
         foreach (TimestampedRecord record in records)
-            xml += "<" + element + ">" + record.ih() + "</" + element + ">";
+            xml += "<" + element + ">" + record.ToConfigString() + "</" + element + ">";
         File.WriteAllText(file, xml + "</records>");
     }
 
@@ -134,7 +134,7 @@ public class MainFormTests : IDisposable
             form.SaveFiles();
             string written = File.ReadAllText(recordsFile);
             foreach (TimestampedRecord record in form.GetRecords())
-                Assert.Contains(record.ih(), written);
+                Assert.Contains(record.ToConfigString(), written);
         }
 
         WriteRecords(recordsFile, Record("Zed", new DateTime(1970, 5, 5), ""));

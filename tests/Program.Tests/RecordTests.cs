@@ -19,7 +19,7 @@ public class RecordTests
         TimestampedRecord written = Record("Ann & Bob", new DateTime(1990, 2, 15, 8, 30, 0), "<Family>", "Cake");
 
         TimestampedRecord read = new TimestampedRecord();
-        Assert.True(read.id(Xml.Parse("<r>" + written.ih() + "</r>")));
+        Assert.True(read.Load(Xml.Parse("<r>" + written.ToConfigString() + "</r>")));
 
         Assert.Equal("Ann & Bob", read.FirstName);
         Assert.Equal(new DateTime(1990, 2, 15, 8, 30, 0), read.Time);
@@ -31,9 +31,9 @@ public class RecordTests
     public void ANodeWithoutANameIsRejectedAndLeavesTheRecord()
     {
         TimestampedRecord record = Record("Ann", new DateTime(1990, 2, 15), "Family", "Cake");
-        string nameless = Record("", new DateTime(2000, 1, 1), "Work", "x").ih();
+        string nameless = Record("", new DateTime(2000, 1, 1), "Work", "x").ToConfigString();
 
-        Assert.False(record.id(Xml.Parse("<r>" + nameless + "</r>")));
+        Assert.False(record.Load(Xml.Parse("<r>" + nameless + "</r>")));
 
         Assert.Equal("Ann", record.FirstName);
         Assert.Equal(new DateTime(1990, 2, 15), record.Time);
@@ -46,10 +46,10 @@ public class RecordTests
     {
         string element = StringTable.vr(565129164);
         string xml = "<records>"
-            + "<" + element + ">" + Record("Ann", new DateTime(1990, 2, 15), "Family", "").ih() + "</" + element + ">"
-            + "<other>" + Record("Eve", new DateTime(1990, 2, 15), "", "").ih() + "</other>"
-            + "<" + element + ">" + Record("", new DateTime(1990, 2, 15), "", "").ih() + "</" + element + ">"
-            + "<" + element + ">" + Record("Bob", new DateTime(1985, 3, 2), "Work", "").ih() + "</" + element + ">"
+            + "<" + element + ">" + Record("Ann", new DateTime(1990, 2, 15), "Family", "").ToConfigString() + "</" + element + ">"
+            + "<other>" + Record("Eve", new DateTime(1990, 2, 15), "", "").ToConfigString() + "</other>"
+            + "<" + element + ">" + Record("", new DateTime(1990, 2, 15), "", "").ToConfigString() + "</" + element + ">"
+            + "<" + element + ">" + Record("Bob", new DateTime(1985, 3, 2), "Work", "").ToConfigString() + "</" + element + ">"
             + "</records>";
 
         RecordList records = new RecordList();
@@ -70,6 +70,6 @@ public class RecordTests
 
         TimestampedRecord ann = Record("Ann", new DateTime(1990, 2, 15), "", "");
         records.Add(ann);
-        Assert.Equal(StringTable.vr(565129210) + ann.ih() + StringTable.vr(565129194), records.SerializeAll());
+        Assert.Equal(StringTable.vr(565129210) + ann.ToConfigString() + StringTable.vr(565129194), records.SerializeAll());
     }
 }

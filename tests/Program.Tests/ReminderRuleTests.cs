@@ -15,11 +15,11 @@ public class ReminderRuleTests
     {
         int year = DateTime.Now.Year;
         TimestampedRecord record = Record(new DateTime(1990, 7, 4, 15, 30, 0));
-        Assert.Equal(new DateTime(year, 7, 4), record.wx());
-        Assert.Equal(new DateTime(year, 7, 5).AddTicks(-1), record.wy());
+        Assert.Equal(new DateTime(year, 7, 4), record.GetDayStart());
+        Assert.Equal(new DateTime(year, 7, 5).AddTicks(-1), record.GetDayEnd());
 
         TimestampedRecord leap = Record(new DateTime(2000, 2, 29));
-        Assert.Equal(new DateTime(year, 2, DateTime.IsLeapYear(year) ? 29 : 28), leap.wx());
+        Assert.Equal(new DateTime(year, 2, DateTime.IsLeapYear(year) ? 29 : 28), leap.GetDayStart());
     }
 
     [Fact]
@@ -27,7 +27,7 @@ public class ReminderRuleTests
     {
         TimestampedRecord record = Record(new DateTime(1990, 7, 4));
         ReminderRule rule = new ReminderRule(record);
-        DateTime day = record.wx();
+        DateTime day = record.GetDayStart();
 
         Assert.True(rule.IsDue(day.AddDays(-3)));
         rule.SetLastRun(day.AddDays(-3));
@@ -44,10 +44,10 @@ public class ReminderRuleTests
         TimestampedRecord record = Record(new DateTime(1990, 7, 4));
         ReminderRule rule = new ReminderRule(record);
         rule.SetInterval(1);
-        rule.SetLastRun(record.wx().AddHours(1));
+        rule.SetLastRun(record.GetDayStart().AddHours(1));
 
-        Assert.False(rule.IsDue(record.wx().AddHours(1.5)));
-        Assert.True(rule.IsDue(record.wx().AddHours(2)));
+        Assert.False(rule.IsDue(record.GetDayStart().AddHours(1.5)));
+        Assert.True(rule.IsDue(record.GetDayStart().AddHours(2)));
     }
 
     [Fact]
@@ -57,10 +57,10 @@ public class ReminderRuleTests
         ReminderRule rule = new ReminderRule(record);
         rule.SetInterval(3);
 
-        Assert.False(rule.IsDue(record.wx().AddMinutes(-1)));
-        Assert.True(rule.IsDue(record.wx().AddHours(9)));
-        rule.SetLastRun(record.wx().AddHours(9));
-        Assert.False(rule.IsDue(record.wx().AddHours(10)));
+        Assert.False(rule.IsDue(record.GetDayStart().AddMinutes(-1)));
+        Assert.True(rule.IsDue(record.GetDayStart().AddHours(9)));
+        rule.SetLastRun(record.GetDayStart().AddHours(9));
+        Assert.False(rule.IsDue(record.GetDayStart().AddHours(10)));
     }
 
     [Fact]
@@ -70,6 +70,6 @@ public class ReminderRuleTests
         ReminderRule rule = new ReminderRule(record);
         rule.SetInterval(0);
 
-        Assert.False(rule.IsDue(record.wx().AddHours(9)));
+        Assert.False(rule.IsDue(record.GetDayStart().AddHours(9)));
     }
 }
