@@ -229,13 +229,13 @@ public sealed class EntryEditForm : Form, IEntryDialog
 	
 	public void ApplyLocalizedText()
 	{
-		this.Text = Localization.Translator.LwDefault("birthdayevent", "Birthday / Memorial day");
-		labelFirstName.Text = Localization.Translator.LwDefault("firstname", "First name");
-		labelTime.Text = Localization.Translator.LwDefault("date", "Date");
-		labelmemo.Text = Localization.Translator.LwDefault("memo", "Memo");
-		labelgroup.Text = Localization.Translator.LwDefault("group", "Group");
-		buttonCancel.Text = Localization.Translator.LwDefault("cancel", "Cancel");
-		buttonOK.Text = Localization.Translator.LwDefault("ok", "Ok");
+		this.Text = Localization.Translator.Translate("birthdayevent", "Birthday / Memorial day");
+		labelFirstName.Text = Localization.Translator.Translate("firstname", "First name");
+		labelTime.Text = Localization.Translator.Translate("date", "Date");
+		labelmemo.Text = Localization.Translator.Translate("memo", "Memo");
+		labelgroup.Text = Localization.Translator.Translate("group", "Group");
+		buttonCancel.Text = Localization.Translator.Translate("cancel", "Cancel");
+		buttonOK.Text = Localization.Translator.Translate("ok", "Ok");
 	}
 	#endregion
 	

@@ -29,8 +29,8 @@ public sealed class ImportWizardForm : Form
 		buttonBack.Click += buttonBack_Click;
 		buttonNext.Click += buttonNext_Click;
 		buttonCancel.Click += buttonCancel_Click;
-		buttonCancel.Text = Localization.Translator.LwDefault("cancel", "Cancel");
-		buttonBack.Text = Localization.Translator.LwDefault("back", "< Back");
+		buttonCancel.Text = Localization.Translator.Translate("cancel", "Cancel");
+		buttonBack.Text = Localization.Translator.Translate("back", "< Back");
 		ShowPage(0);
 	}
 
@@ -145,7 +145,7 @@ public sealed class ImportWizardForm : Form
 		labelDescription.Text = page.Description;
 		page.LoadContent();
 		buttonBack.Enabled = index > 0;
-		buttonNext.Text = index == pages.Length - 1 ? Localization.Translator.LwDefault("finish", "Finish") : Localization.Translator.LwDefault("next", "Next >");
+		buttonNext.Text = index == pages.Length - 1 ? Localization.Translator.Translate("finish", "Finish") : Localization.Translator.Translate("next", "Next >");
 	}
 
 	/// <summary>
@@ -194,7 +194,7 @@ public sealed class ImportWizardForm : Form
 		if (!pages[pageIndex].Validate())
 			return;
 		if (pageIndex == 0 && profile.LoadGrid() < 1) {
-			MessageBox.Show(this, Localization.Translator.LwDefault("noevents", "The file holds no calendar events."), Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+			MessageBox.Show(this, Localization.Translator.Translate("noevents", "The file holds no calendar events."), Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			return;
 		}
 		if (pageIndex < pages.Length - 1) {

@@ -210,16 +210,16 @@ public sealed class MainForm : Form
 
 	public void ApplyLocalizedText()
 	{
-		this.Text = Localization.Translator.LwDefault("maintitle", "Birthdays and memorial days");
-		buttonNew.Text = Localization.Translator.LwDefault("new", "New");
-		buttonEdit.Text = Localization.Translator.LwDefault("edit", "Edit");
-		buttonImport.Text = Localization.Translator.LwDefault("import", "Import...");
-		buttonExport.Text = Localization.Translator.LwDefault("export", "Export...");
-		buttonStartup.Text = Localization.Translator.LwDefault("startup", "Start with Windows");
-		columnFirstName.Text = Localization.Translator.LwDefault("firstname", "First name");
-		columnTime.Text = Localization.Translator.LwDefault("date", "Date");
-		columnGroup.Text = Localization.Translator.LwDefault("group", "Group");
-		columnMemo.Text = Localization.Translator.LwDefault("memo", "Memo");
+		this.Text = Localization.Translator.Translate("maintitle", "Birthdays and memorial days");
+		buttonNew.Text = Localization.Translator.Translate("new", "New");
+		buttonEdit.Text = Localization.Translator.Translate("edit", "Edit");
+		buttonImport.Text = Localization.Translator.Translate("import", "Import...");
+		buttonExport.Text = Localization.Translator.Translate("export", "Export...");
+		buttonStartup.Text = Localization.Translator.Translate("startup", "Start with Windows");
+		columnFirstName.Text = Localization.Translator.Translate("firstname", "First name");
+		columnTime.Text = Localization.Translator.Translate("date", "Date");
+		columnGroup.Text = Localization.Translator.Translate("group", "Group");
+		columnMemo.Text = Localization.Translator.Translate("memo", "Memo");
 	}
 
 	public RecordList GetRecords()
@@ -357,7 +357,7 @@ public sealed class MainForm : Form
 		foreach (TimestampedRecord record in CheckReminders(DateTime.Now))
 			names += record.FirstName + " (" + record.Time.ToShortDateString() + ")" + Environment.NewLine;
 		if (names.Length > 0)
-			MessageBox.Show(this, names, Localization.Translator.LwDefault("reminder", "Reminder"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+			MessageBox.Show(this, names, Localization.Translator.Translate("reminder", "Reminder"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 	}
 
 	void textBoxFilter_TextChanged(object sender, EventArgs e)
@@ -411,7 +411,7 @@ public sealed class MainForm : Form
 	void buttonExport_Click(object sender, EventArgs e)
 	{
 		using (SaveFileDialog dialog = new SaveFileDialog()) {
-			dialog.Filter = Localization.Translator.LwDefault("calendarfilter", "Calendar files (*.ics)|*.ics|All files (*.*)|*.*");
+			dialog.Filter = Localization.Translator.Translate("calendarfilter", "Calendar files (*.ics)|*.ics|All files (*.*)|*.*");
 			if (dialog.ShowDialog(this) == DialogResult.OK)
 				ExportRecords(dialog.FileName);
 		}

@@ -14,10 +14,5 @@ namespace Localization
             string value = LocalizedResources.GetResourceManager().GetString(key, LocalizedResources.GetResourceCulture());
             return value ?? text;
         }
-
-        public static string LwDefault(string key, string text)
-        {
-            return Translate(key, text);
-        }
     }
 }
