@@ -246,7 +246,7 @@ public sealed partial class DateParser
 
 
 			//Valid splitted content
-			retList.Add(y.xx() + sZone);
+			retList.Add(y.ToDateTimeFormat() + sZone);
 		}
 
 
@@ -493,7 +493,7 @@ public sealed partial class DateParser
 		if (lstCharacterSplit.Count < 1)
 		{
 			//No split possible
-			ret.mw(Value, 2);
+			ret.AddSegment(Value, 2);
 			return ret;
 		}
 
@@ -513,7 +513,7 @@ public sealed partial class DateParser
 				if (strBuilder.Length > 0 && iLast != 0)
 				{
 					//Add new section
-					ret.mw(strBuilder, iLast);
+					ret.AddSegment(strBuilder, iLast);
 				}
 
 				//Remember change
@@ -532,7 +532,7 @@ public sealed partial class DateParser
 			if (iLast > 0)
 			{
 				//Add
-				ret.mw(strBuilder, iLast);
+				ret.AddSegment(strBuilder, iLast);
 			}
 
 
@@ -956,7 +956,7 @@ public sealed partial class DateParser
 			{
 				//Make return
 				Candidate ret = new Candidate();
-				if (ret.mx(DateFormat))
+				if (ret.LoadDateTimeFormat(DateFormat))
 					return ret;
 			}
 		}
@@ -1038,7 +1038,7 @@ public sealed partial class DateParser
 
 
 		//Last analysed stuff
-		FormatElement iLast = null;
+		FormatElement lastElement = null;
 
 		//Last known field
 		DateField iLastType = DateField.Unknown;
@@ -1176,12 +1176,12 @@ public sealed partial class DateParser
 
 
 								//Last one is a dot?
-								if (iLast == null || iLast.Field != DateField.Splitter)
+								if (lastElement == null || lastElement.Field != DateField.Splitter)
 									return false;
 
 								// Fraction digits are only accepted after a single '.' or ','
 								// separator.
-								if (iLast.Text.Length != 1 || (iLast.Text[0] != '.' && iLast.Text[0] != ','))
+								if (lastElement.Text.Length != 1 || (lastElement.Text[0] != '.' && lastElement.Text[0] != ','))
 									return false;
 
 
@@ -1232,7 +1232,7 @@ public sealed partial class DateParser
 				iLastType = x.Field;
 
 			//Remember last analysed stuff
-			iLast = x;
+			lastElement = x;
 		}
 
 
@@ -1467,9 +1467,9 @@ public sealed partial class DateParser
 
 		//Only one side has content
 		if (First.Count < 1 && Second.Count > 0)
-			ret.AddRange(Second.nd());
+			ret.AddRange(Second.Clone());
 		else if (Second.Count < 1 && First.Count > 0)
-			ret.AddRange(First.nd());
+			ret.AddRange(First.Clone());
 
 
 		//Join all content
@@ -1479,8 +1479,8 @@ public sealed partial class DateParser
 			{
 				foreach (Candidate x in First)
 				{
-					Candidate c = x.mx();
-					if (c.xw(y.mx()))
+					Candidate c = x.Clone();
+					if (c.TryAppend(y.Clone()))
 						ret.Add(c);
 				}
 			}
@@ -1637,7 +1637,7 @@ public sealed partial class DateParser
 
 
 		//Add a piece
-		public void mw(string Text, int Kind)
+		public void AddSegment(string Text, int Kind)
 		{
 			Add(new Segment(Text, Kind));
 		}
@@ -1682,7 +1682,7 @@ public sealed partial class DateParser
 
 
 		//Copy with copied elements
-		public Candidate mx()
+		public Candidate Clone()
 		{
 			Candidate ret = new Candidate();
 			foreach (FormatElement x in this)
@@ -1692,7 +1692,7 @@ public sealed partial class DateParser
 
 
 		//Append another reading, unless one of its fields is already here
-		public bool xw(Candidate Other)
+		public bool TryAppend(Candidate Other)
 		{
 			foreach (FormatElement x in Other)
 				if (x.Field != DateField.Unknown && x.Field != DateField.Splitter)
@@ -1706,7 +1706,7 @@ public sealed partial class DateParser
 
 
 		//DateTime format string, splitters as escaped literals
-		public string xx()
+		public string ToDateTimeFormat()
 		{
 			string ret = string.Empty;
 			foreach (FormatElement x in this)
@@ -1722,7 +1722,7 @@ public sealed partial class DateParser
 
 
 		//Fill from a DateTime custom format, false when it has no field
-		public bool mx(string DateFormat)
+		public bool LoadDateTimeFormat(string DateFormat)
 		{
 			string sLetters = "yMdHhmsftz";
 			DateField[] aFields = new DateField[] { DateField.Year, DateField.Month, DateField.Day, DateField.Hour, DateField.Hour, DateField.Minute, DateField.Second, DateField.Milliseconds, DateField.AMPM, DateField.Zone };
@@ -1771,7 +1771,7 @@ public sealed partial class DateParser
 
 		public FormatElement(FormatElement One)
 		{
-			One.nc(this);
+			One.CopyTo(this);
 		}
 
 
@@ -1790,7 +1790,7 @@ public sealed partial class DateParser
 
 
 		//Copy into another element
-		public void nc(FormatElement Target)
+		public void CopyTo(FormatElement Target)
 		{
 			Target.Field = Field;
 			Target.Text = Text;
@@ -1819,11 +1819,11 @@ public sealed partial class DateParser
 
 
 		//Copies of all readings
-		public CandidateList nd()
+		public CandidateList Clone()
 		{
 			CandidateList ret = new CandidateList();
 			foreach (Candidate x in this)
-				ret.Add(x.mx());
+				ret.Add(x.Clone());
 			return ret;
 		}
 	}
