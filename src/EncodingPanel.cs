@@ -33,10 +33,10 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 		ApplyLabels();
 
 		// Attach events.
-		ButtonFile.Click += CalendarSettings_ButtonFile_Click;
+		ButtonFile.Click += EncodingPanel_ButtonFile_Click;
 		// Codepage changes are dropped while mIgnoreControlChanged is set, so LoadContent can fill
 		// and select the list without writing back to the settings.
-		ListEncoding.SelectedIndexChanged += CalendarSettings_ListEncoding_SelectedIndexChanged;
+		ListEncoding.SelectedIndexChanged += EncodingPanel_ListEncoding_SelectedIndexChanged;
 	}
 	// Constructor.
 	public EncodingPanel(ProfileSettings value)
@@ -139,7 +139,7 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 		this.TextPreview.TabIndex = 6;
 		this.TextPreview.WordWrap = false;
 		// 
-		// CalendarSettings
+		// EncodingPanel
 		// 
 		this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -150,7 +150,7 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 		this.Controls.Add(this.ButtonFile);
 		this.Controls.Add(this.TextFile);
 		this.Controls.Add(this.LabelFile);
-		this.Name = "CalendarSettings";
+		this.Name = "EncodingPanel";
 		this.Size = new System.Drawing.Size(396, 226);
 		this.ResumeLayout(false);
 		this.PerformLayout();
@@ -180,10 +180,10 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 
 		// Encoding names.
 		if (ListEncoding.Items.Count < 1)
-			CalendarSettings_FillCodePages();
+			EncodingPanel_FillCodePages();
 
 		// Select it.
-		CalendarSettings_SelectCodePage();
+		EncodingPanel_SelectCodePage();
 
 		// Focus.
 		ButtonFile.Select();
@@ -192,7 +192,7 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 		mIgnoreControlChanged = false;
 
 		// Preview.
-		CalendarSettings_PreviewText();
+		EncodingPanel_PreviewText();
 	}
 	// Validate control data.
 	public override bool Validate()
@@ -219,7 +219,7 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 	}
 	
 	// User selecting new file.
-	private void CalendarSettings_ButtonFile_Click(object sender, EventArgs e)
+	private void EncodingPanel_ButtonFile_Click(object sender, EventArgs e)
 	{
 		// Create dialog window.
 		if (dlgFile == null)
@@ -238,11 +238,11 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 		TextFile.Text = mSettings.FileName = dlgFile.FileName;
 
 		// Preview.
-		CalendarSettings_PreviewText();
+		EncodingPanel_PreviewText();
 	}
 
 	// User changing codepage.
-	private void CalendarSettings_ListEncoding_SelectedIndexChanged(object sender, EventArgs e)
+	private void EncodingPanel_ListEncoding_SelectedIndexChanged(object sender, EventArgs e)
 	{
 		// Test events.
 		if (mIgnoreControlChanged)
@@ -253,11 +253,11 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 			mSettings.CodePage = ListEncoding.GetItemValue(ListEncoding.SelectedIndex);
 
 		// Preview.
-		CalendarSettings_PreviewText();
+		EncodingPanel_PreviewText();
 	}
 
 	// Fill code page list.
-	private void CalendarSettings_FillCodePages()
+	private void EncodingPanel_FillCodePages()
 	{
 		// Freeze.
 		ListEncoding.BeginUpdate();
@@ -287,7 +287,7 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 		ListEncoding.EndUpdate();
 	}
 	// Select codepage.
-	private void CalendarSettings_SelectCodePage()
+	private void EncodingPanel_SelectCodePage()
 	{
 		// Find.
 		for (int ff = 0; ff < ListEncoding.Items.Count; ff++)
@@ -304,8 +304,8 @@ public sealed class EncodingPanel : PanelBase, IEntryDialog
 		}
 	}
 
-	// Previe the text.
-	private void CalendarSettings_PreviewText()
+	// Preview the text.
+	private void EncodingPanel_PreviewText()
 	{
 		// Source text.
 		string sText = mSettings.GetText();
