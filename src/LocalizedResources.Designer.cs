@@ -42,7 +42,7 @@ internal sealed class LocalizedResources {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource1() {
+    internal static System.Drawing.Bitmap GetAppIcon() {
         object obj = GetResourceManager().GetObject("appicon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -50,7 +50,7 @@ internal sealed class LocalizedResources {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource2() {
+    internal static System.Drawing.Bitmap GetMemorialDay() {
         object obj = GetResourceManager().GetObject("memorialday", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -58,7 +58,7 @@ internal sealed class LocalizedResources {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource3() {
+    internal static System.Drawing.Bitmap GetTodayView() {
         object obj = GetResourceManager().GetObject("todayview", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -66,7 +66,7 @@ internal sealed class LocalizedResources {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource4() {
+    internal static System.Drawing.Bitmap GetQuickNavIcon() {
         object obj = GetResourceManager().GetObject("quicknavicon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
