@@ -91,11 +91,11 @@ public sealed class FieldListPanel : PanelBase
 		ListType.Items.Clear();
 		// The item values are cast straight to FieldKind, so each one has to match a FieldKind
 		// member value.
-		ListType.AddItem("Text", 10);
-		ListType.AddItem("Integer", 20);
-		ListType.AddItem("Number", 21);
-		ListType.AddItem("Date", 30);
-		ListType.AddItem("Boolean", 40);
+		ListType.AddItem("Text", (int)FieldKind.String);
+		ListType.AddItem("Integer", (int)FieldKind.Integer);
+		ListType.AddItem("Number", (int)FieldKind.Number);
+		ListType.AddItem("Date", (int)FieldKind.Date);
+		ListType.AddItem("Boolean", (int)FieldKind.Boolean);
 		ListType.EndUpdate();
 
 		// Field view.
