@@ -130,7 +130,7 @@ public sealed class CalendarFile
 				// Save summary.
 				else if (sKey == SummaryTag)
 				{
-					ceEvent.Summary = plKeyValue.Value.ToString();
+					ceEvent.Summary = plKeyValue.Value;
 				}
 				// Save start.
 				else if (sKey.StartsWith(DateStartTag))
@@ -146,7 +146,7 @@ public sealed class CalendarFile
 				// Save location.
 				else if (sKey == LocationTag)
 				{
-					ceEvent.Location = plKeyValue.Value.ToString();
+					ceEvent.Location = plKeyValue.Value;
 				}
 			}
 		}
@@ -213,7 +213,7 @@ public sealed class CalendarFile
 		string sDay = String.Empty;
 		char[] acSplit = new char[] { '-', '/', ':' };
 
-		// u-M-d 
+		// yyyyMMdd.
 		if (date.Length == 8 && date.IndexOfAny(acSplit) < 0)
 		{
 			// Split.
