@@ -49,9 +49,9 @@ public class TypedComboBox<T> : ComboBox
     /// Items must be added through these methods; the accessors below cast every item to ItemEntry
     /// and throw on anything else.
     /// </summary>
-    public void InsertItem(int index, string Text, T Key)
+    public void InsertItem(int index, string text, T val)
     {
-        this.Items.Insert(index, new ItemEntry(Text, Key));
+        this.Items.Insert(index, new ItemEntry(text, val));
     }
 
     public void AddItem(string text, T val)
