@@ -251,25 +251,25 @@ public class EditableListView : ListView
     private Rectangle GetItemBound(int Row, int Column)
     {
         ListViewItem item = Items[Row];
-        NativeRect lvItem;
+        NativeRect rect;
 
         try
         {
-            lvItem = new NativeRect();
+            rect = new NativeRect();
             // LVM_GETSUBITEMRECT reads the subitem index from Top and the rectangle kind from
             // Left, where 0 asks for the full bounds.
-            lvItem.Top = Column;
-            lvItem.Left = 0;
+            rect.Top = Column;
+            rect.Left = 0;
 
             // If no error, Send Message 'LVM_GETSUBITEMRECT' 
-            int tmp = NativeMethods.SendMessage(this.Handle, (0x1000 + 56), item.Index, ref lvItem);
+            int tmp = NativeMethods.SendMessage(this.Handle, (0x1000 + 56), item.Index, ref rect);
 
             // Uses the column width because for column 0 the returned rectangle spans the whole
             // row.
             if (tmp != 0)
             {
                 // LVM_GETSUBITEM Message Pass
-                return new Rectangle(lvItem.Left, lvItem.Top, Columns[Column].Width, item.Bounds.Height);
+                return new Rectangle(rect.Left, rect.Top, Columns[Column].Width, item.Bounds.Height);
             }
         }
         catch
