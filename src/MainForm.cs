@@ -276,7 +276,7 @@ public sealed class MainForm : Form
 		listViewRecords.EndUpdate();
 		monthCalendar.AnnuallyBoldedDates = days.ToArray();
 		listViewRecords.ClearEditors();
-		listViewRecords.AddEditor(2, GetGroups());
+		listViewRecords.AddEditor(columnGroup.Index, GetGroups());
 	}
 
 	List<string> GetGroups()
