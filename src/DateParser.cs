@@ -14,7 +14,7 @@ public sealed partial class DateParser
 {
 
 	//Static singleton object
-	static DateParser SE_DateConversion;
+	static DateParser SharedParser;
 
 
 	//Date separators
@@ -60,12 +60,12 @@ public sealed partial class DateParser
 	public static List<string> GetMostFrequentTokens(IEnumerable<string> Strings, bool OnlyTop)
 	{
 		//Check singleton
-		if (DateParser.SE_DateConversion == null)
-			DateParser.SE_DateConversion = new DateParser();
+		if (DateParser.SharedParser == null)
+			DateParser.SharedParser = new DateParser();
 
 		// The shared instance is created on first use and keeps the default settings, so all
 		// checks are allowed and validation is on.
-		return DateParser.SE_DateConversion.MostFrequentTokens(Strings, OnlyTop);
+		return DateParser.SharedParser.MostFrequentTokens(Strings, OnlyTop);
 	}
 
 
@@ -77,10 +77,10 @@ public sealed partial class DateParser
 	public static List<string> GetFormatCandidates(string Value)
 	{
 		//Check singleton
-		if (DateParser.SE_DateConversion == null)
-			DateParser.SE_DateConversion = new DateParser();
+		if (DateParser.SharedParser == null)
+			DateParser.SharedParser = new DateParser();
 
-		return DateParser.SE_DateConversion.BuildFormatCandidates(Value);
+		return DateParser.SharedParser.BuildFormatCandidates(Value);
 	}
 
 
@@ -92,10 +92,10 @@ public sealed partial class DateParser
 	public static bool TryParseWithFormat(string Value, string DateFormat, out DateTime DateParsed)
 	{
 		//Check singleton
-		if (DateParser.SE_DateConversion == null)
-			DateParser.SE_DateConversion = new DateParser();
+		if (DateParser.SharedParser == null)
+			DateParser.SharedParser = new DateParser();
 
-		return DateParser.SE_DateConversion.TryParseExactFormat(Value, DateFormat, out DateParsed);
+		return DateParser.SharedParser.TryParseExactFormat(Value, DateFormat, out DateParsed);
 	}
 
 
