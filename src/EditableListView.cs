@@ -377,10 +377,8 @@ public class EditableListView : ListView
         if (string.IsNullOrEmpty(maxStr))
             return original;
 
-        int tmpSize;
         using (Graphics graphics = CreateGraphics())
-            tmpSize = (int)(graphics.MeasureString(maxStr, this.Font).Width + 16);
-        return tmpSize;
+            return (int)(graphics.MeasureString(maxStr, this.Font).Width + 16);
     }
 
     #endregion
