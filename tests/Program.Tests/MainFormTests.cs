@@ -15,21 +15,12 @@ public class MainFormTests : IDisposable
         Directory.CreateDirectory(folder);
         settingsFile = Path.Combine(folder, "settings", "settings.xml");
         recordsFile = Path.Combine(folder, "mine.xml");
-        WriteRecords(recordsFile, Record("Ann", new DateTime(1990, 1, 1), "Family"), Record("Bob", new DateTime(1985, 12, 31), "Work"), Record("Joanna", new DateTime(2001, 6, 1), "Family"));
+        WriteRecords(recordsFile, RecordTests.Record("Ann", new DateTime(1990, 1, 1), "Family", ""), RecordTests.Record("Bob", new DateTime(1985, 12, 31), "Work", ""), RecordTests.Record("Joanna", new DateTime(2001, 6, 1), "Family", ""));
     }
 
     public void Dispose()
     {
         Directory.Delete(folder, true);
-    }
-
-    static TimestampedRecord Record(string name, DateTime time, string group)
-    {
-        TimestampedRecord record = new TimestampedRecord();
-        record.FirstName = name;
-        record.Time = time;
-        record.Group = group;
-        return record;
     }
 
     // A records file as RecordList.LoadRecords reads it.
@@ -137,7 +128,7 @@ public class MainFormTests : IDisposable
                 Assert.Contains(record.ToConfigString(), written);
         }
 
-        WriteRecords(recordsFile, Record("Zed", new DateTime(1970, 5, 5), ""));
+        WriteRecords(recordsFile, RecordTests.Record("Zed", new DateTime(1970, 5, 5), "", ""));
         using (MainForm form = new MainForm(settingsFile, new string[0]))
         {
             Assert.Equal("Zed", form.GetRecords()[0].FirstName);

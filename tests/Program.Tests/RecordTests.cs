@@ -3,7 +3,7 @@ using Xunit;
 
 public class RecordTests
 {
-    static TimestampedRecord Record(string name, DateTime time, string group, string memo)
+    internal static TimestampedRecord Record(string name, DateTime time, string group, string memo)
     {
         TimestampedRecord record = new TimestampedRecord();
         record.FirstName = name;
